@@ -1,0 +1,15 @@
+// Stand-in for the Google Analytics plug-in: a logged screen is printed, not sent.
+using System;
+using UnityEngine;
+
+public class GoogleAnalytics : MonoBehaviour {
+	public static GoogleAnalytics instance;
+
+	void Awake() {
+		instance = this;
+	}
+
+	public void LogScreen(string title) {
+		Console.WriteLine("analytics: screen " + title);
+	}
+}
