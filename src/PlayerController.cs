@@ -21,6 +21,7 @@ public class PlayerController : MonoBehaviour {
 	private float rightClickArea;
 
 	private ScoreBoard scoreBoard;
+	private bool dead;
 
 	// Use this for initialization
 	void Start () {
@@ -81,6 +82,8 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	public void Die(){
+		if (dead) return;
+		dead = true;
 		StartCoroutine("DieAction");
 	}
 

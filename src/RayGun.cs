@@ -20,9 +20,9 @@ public class RayGun : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		// The line is updated only when the pointer ray hits something within 100 units. Otherwise
-		// it keeps its last state.
-		if(Physics.Raycast(ray, out hit, range)) {
+		// While held, the line is updated only when the pointer ray hits something within 100
+		// units, else it keeps its last state. Released, it hides.
+		if(Physics.Raycast(ray, out hit, range) || !Input.GetMouseButton(0)) {
 			if (Input.GetMouseButton(0)) {
 				line.enabled = true;
 				line.SetPosition(0, transform.position);

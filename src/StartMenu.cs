@@ -13,9 +13,9 @@ public class StartMenu : MonoBehaviour {
 	private float zRotation;
 
 	/// <summary>
-	/// Read once when the component is created. Integer division gives a quarter of the width.
+	/// Read once in Start. Integer division gives a quarter of the width.
 	/// </summary>
-	private float buttonWidth = Screen.width / 4;
+	private float buttonWidth;
 	private float spaceSize = 30;
 
 	void OnGUI() {
@@ -90,6 +90,7 @@ public class StartMenu : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		buttonWidth = Screen.width / 4;
 		xRotation = Random.Range (-1.0f, 1.0f);
 		yRotation = Random.Range (-1.0f, 1.0f);
 		zRotation = Random.Range (-1.0f, 1.0f);

@@ -260,11 +260,9 @@ public class GameTests {
 		Assert.Equal(new Vector3(0, 1, -11.5f), line.GetPosition(1));
 		Input.mousePosition = new Vector3(0, 0, 0);
 		Levels.Frame();
-		Input.held = false;
-		Levels.Frame();
 		Assert.True(line.enabled);
 		Assert.Equal(new Vector3(0, 1, -11.5f), line.GetPosition(1));
-		Input.mousePosition = centre;
+		Input.held = false;
 		Levels.Frame();
 		Assert.False(line.enabled);
 	}
