@@ -22,7 +22,7 @@ public class RayGun : MonoBehaviour {
 		var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		// While held, the line is updated only when the pointer ray hits something within 100
 		// units, else it keeps its last state. Released, it hides.
-		if(Physics.Raycast(ray, out hit, range) || !Input.GetMouseButton(0)) {
+		if(!Input.GetMouseButton(0) || Physics.Raycast(ray, out hit, range)) {
 			if (Input.GetMouseButton(0)) {
 				line.enabled = true;
 				line.SetPosition(0, transform.position);
