@@ -35,13 +35,13 @@ public class StartMenu : MonoBehaviour {
 		GUILayout.FlexibleSpace();
 		GUILayout.Label("<color=blue><size=60>In the space</size></color>");
 
-		GUILayout.Space(30);
+		GUILayout.Space(spaceSize);
 		
 		if(GUILayout.Button("<size=60>Play</size>", GUILayout.Width(buttonWidth))) {
 			Application.LoadLevel("play");
 		}
 		
-		GUILayout.Space(30);
+		GUILayout.Space(spaceSize);
 
 		if(GUILayout.Button("<size=60>More games</size>", GUILayout.Width(buttonWidth))) {
 			Application.OpenURL("market://search?q=pub:Renrilio+Pub");
@@ -67,13 +67,13 @@ public class StartMenu : MonoBehaviour {
 			}
 		}
 		
-		GUILayout.Space(30);
+		GUILayout.Space(spaceSize);
 		
 		if(GUILayout.Button("<size=60>Exit</size>", GUILayout.Width(buttonWidth))) {
 			Application.Quit();
 		}
 
-		GUILayout.Space(30);
+		GUILayout.Space(spaceSize);
 		
 		GUILayout.FlexibleSpace();
 		
