@@ -13,12 +13,12 @@ public class RetryMenu : MonoBehaviour {
 		// The score is reported to the leaderboard only after sign-in succeeds.
 		Social.localUser.Authenticate (success => {
 			if (success) {
-				UnlockAchievements();
+				ReportScore();
 			}
 		});
 	}
 
-	void UnlockAchievements() {
+	void ReportScore() {
 		Social.ReportScore(currentScore, "LEADERBOARD_ID_PLACEHOLDER", success => {});
 	}
 	
